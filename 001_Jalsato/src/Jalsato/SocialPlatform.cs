@@ -159,9 +159,9 @@ namespace Jalsato
 		/// <param name="callback">Callback method.</param>
 		public void LoadScores(string leaderboardId, Action<IScore[]> callback)
 		{
-			// Always asks for global scope over all time, with the fixed numeric arguments -1 and
-			// UInt16.MaxValue (65535). The scores are handed to the callback exactly as delivered.
-			Leaderboard.LoadScores(leaderboardId, UserScope.Global, TimeScope.AllTime, -1, UInt16.MaxValue, 
+			// Always asks for global scope over all time, from the first rank, 1, for up to
+			// UInt16.MaxValue (65535) scores. The scores are handed to the callback exactly as delivered.
+			Leaderboard.LoadScores(leaderboardId, UserScope.Global, TimeScope.AllTime, 1, UInt16.MaxValue, 
 			delegate(IScore[] gscores) {
 				IScore[] scores = gscores;
 				if (callback != null) {
