@@ -66,14 +66,9 @@ namespace net.jalsato.asdk.unity
 		static PlatformData s_Data;
 		internal static bool s_Authorized;
 
-		public static PlatformData Data
-		{
-			get
-			{
-				if (s_Data == null) Reset();
-				return s_Data;
-			}
-		}
+		static JalsatoServer() { Reset(); }
+
+		public static PlatformData Data { get { return s_Data; } }
 
 		/// <summary>Starts again from the data file, signed out, with nothing pending.</summary>
 		public static void Reset()
@@ -89,7 +84,7 @@ namespace net.jalsato.asdk.unity
 
 		internal static UserData LocalUser { get { return FindUser(Data.localUser); } }
 
-		internal static UserData FindUser(string id) { return (s_Data ?? Data).users.FirstOrDefault(u => u.id == id); }
+		internal static UserData FindUser(string id) { return s_Data.users.FirstOrDefault(u => u.id == id); }
 
 		internal static object UserJson(UserData user) { return new { id = user.id, nickname = user.nickname }; }
 

@@ -73,7 +73,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object and stops the loop, for a new scene.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_Objects.ToArray()) go.m_Destroyed = true;
+			foreach (GameObject go in s_Objects)
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+			}
 			s_Objects.Clear();
 			IsRunning = false;
 			Time.time = 0;
