@@ -70,15 +70,10 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Destroys every object and stops the loop, for a new scene.</summary>
+		/// <summary>Destroys every object (OnDisable first) and stops the loop, for a new scene.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_Objects)
-			{
-				go.m_Destroyed = true;
-				foreach (Component c in go.m_Components) c.m_Destroyed = true;
-			}
-			s_Objects.Clear();
+			foreach (GameObject go in s_Objects.ToArray()) Destroy(go);
 			IsRunning = false;
 			Time.time = 0;
 			Time.deltaTime = 0;
