@@ -27,7 +27,7 @@ public abstract class EngineTest : IDisposable
 		Console.SetOut(Output);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Console.SetOut(m_Console);
 	}

@@ -12,6 +12,12 @@ public class GameTests : EngineTest
 {
 	readonly string m_Data = Path.Combine(Path.GetTempPath(), "dice-tests-" + Guid.NewGuid().ToString("N"));
 
+	public override void Dispose()
+	{
+		base.Dispose();
+		if (Directory.Exists(m_Data)) Directory.Delete(m_Data, true);
+	}
+
 	void Start(bool paid = false, bool debug = false)
 	{
 		Directory.CreateDirectory(m_Data);
