@@ -164,7 +164,7 @@ public static class GameScene
 	public static List<KeyValuePair<int, Vector2>> DiceInView()
 	{
 		List<KeyValuePair<int, Vector2>> seen = new List<KeyValuePair<int, Vector2>>();
-		foreach (Dice dice in UnityEngine.Object.FindObjectsOfType(typeof(Dice)).Cast<Dice>())
+		foreach (Dice dice in Active<Dice>())
 		{
 			Vector3 p = Camera.main.WorldToScreenPoint(dice.transform.position);
 			Vector2 point = new Vector2((float)Math.Round(p.x), (float)Math.Round(p.y));

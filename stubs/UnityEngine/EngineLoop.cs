@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		static List<GameObject> s_Objects = new List<GameObject>();
 		static Dictionary<Type, int> s_Order = new Dictionary<Type, int>();
-		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
 		/// <summary>Called at the end of every frame, for the Java side's timers.</summary>
 		internal static event Action FrameEnded;
@@ -128,7 +128,7 @@ namespace UnityEngine
 		internal static bool Send(Component c, string methodName, object value)
 		{
 			Type type = c.GetType();
-			string key = type.FullName + "." + methodName;
+			(Type, string) key = (type, methodName);
 			if (!s_Methods.TryGetValue(key, out MethodInfo method))
 			{
 				for (Type t = type; t != null && method == null; t = t.BaseType)

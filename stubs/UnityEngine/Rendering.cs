@@ -35,9 +35,8 @@ namespace UnityEngine
 		{
 			Vector3 d = position - transform.position;
 			float depth = Vector3.Dot(d, transform.forward);
-			float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float nx = Vector3.Dot(d, transform.right) / (depth * tan * Aspect());
-			float ny = Vector3.Dot(d, transform.up) / (depth * tan);
+			float nx = Vector3.Dot(d, transform.right) / (depth * HalfHeight() * Aspect());
+			float ny = Vector3.Dot(d, transform.up) / (depth * HalfHeight());
 			return new Vector3(
 				rect.x * Screen.width + (nx + 1) * 0.5f * rect.width * Screen.width,
 				rect.y * Screen.height + (ny + 1) * 0.5f * rect.height * Screen.height,
@@ -46,13 +45,15 @@ namespace UnityEngine
 
 		float Aspect() { return rect.width * Screen.width / (rect.height * Screen.height); }
 
+		/// <summary>Half the view's height one unit in front of the camera.</summary>
+		float HalfHeight() { return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+
 		/// <summary>The direction through a screen point, one unit deep along the camera's forward.</summary>
 		Vector3 Direction(Vector3 position)
 		{
 			float nx = (position.x - rect.x * Screen.width) / (rect.width * Screen.width) * 2 - 1;
 			float ny = (position.y - rect.y * Screen.height) / (rect.height * Screen.height) * 2 - 1;
-			float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return transform.forward + transform.right * (nx * tan * Aspect()) + transform.up * (ny * tan);
+			return transform.forward + transform.right * (nx * HalfHeight() * Aspect()) + transform.up * (ny * HalfHeight());
 		}
 	}
 
@@ -154,6 +155,8 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		static readonly byte[] s_PngSignature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
@@ -169,7 +172,7 @@ namespace UnityEngine
 		public byte[] EncodeToPNG()
 		{
 			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			png.Write(s_PngSignature, 0, 8);
 			byte[] header = new byte[13];
 			BigEndian(header, 0, (uint)width);
 			BigEndian(header, 4, (uint)height);
@@ -206,8 +209,7 @@ namespace UnityEngine
 		/// <summary>Width and height from a PNG's header, or null when the bytes are not a PNG.</summary>
 		internal static int[] PngSize(byte[] data)
 		{
-			byte[] signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
-			if (data == null || data.Length < 24 || !data.Take(8).SequenceEqual(signature)) return null;
+			if (data == null || data.Length < 24 || !data.Take(8).SequenceEqual(s_PngSignature)) return null;
 			return new[] { ReadBigEndian(data, 16), ReadBigEndian(data, 20) };
 		}
 
