@@ -48,10 +48,17 @@ public class GameTests : EngineTest
 		EngineLoop.Run(4);
 	}
 
-	/// <summary>Two dice of one picture that a tap reaches, or null.</summary>
+	/// <summary>Two dice of one picture that a tap reaches, turning the shape until there are; null when none can be found.</summary>
 	static Vector2[] VisiblePair()
 	{
-		return GameScene.DiceInView().GroupBy(d => d.Key).Where(g => g.Count() > 1).Select(g => g.Take(2).Select(d => d.Value).ToArray()).FirstOrDefault();
+		for (int turn = 0; turn < 12; ++turn)
+		{
+			Vector2[] pair = GameScene.DiceInView().GroupBy(d => d.Key).Where(g => g.Count() > 1).Select(g => g.Take(2).Select(d => d.Value).ToArray()).FirstOrDefault();
+			if (pair != null) return pair;
+			if (turn % 3 == 2) GameScene.Drag(320, 300, 320, 500);
+			else GameScene.Drag(200, 480, 440, 480);
+		}
+		return null;
 	}
 
 	static void TapPair(Vector2[] pair)
@@ -61,7 +68,7 @@ public class GameTests : EngineTest
 		EngineLoop.Run(0.3f);
 	}
 
-	/// <summary>Removes every die of the shape by taps, turning it when no pair is in view.</summary>
+	/// <summary>Removes every die of the shape by taps.</summary>
 	static void ClearShape()
 	{
 		int removed = 0;
@@ -71,10 +78,7 @@ public class GameTests : EngineTest
 			// A new shape has begun (proficient mode) or this one is cleared.
 			if (count[0] < removed || count[0] == count[1]) return;
 			removed = count[0];
-			Vector2[] pair = VisiblePair();
-			if (pair != null) TapPair(pair);
-			else if (i % 3 == 2) GameScene.Drag(320, 300, 320, 500);
-			else GameScene.Drag(200, 480, 440, 480);
+			TapPair(VisiblePair());
 		}
 	}
 
