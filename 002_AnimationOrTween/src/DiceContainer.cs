@@ -308,6 +308,7 @@ public class DiceContainer : MonoBehaviour {
 		}
 
 		transform.localScale = Vector3.one;
+		m_State = State.Idle;
 		
 		gameObject.active = true;
 	}
