@@ -325,6 +325,7 @@ public class JalsatoReceiver : MonoBehaviour
 	// Message Function(Not for USER)
 	public void OnRegistered(string json)
 	{
+		_registrationId = Jalsato.MiniJSON.JsonDecode(json) as string;
 		bool result = ExecCallback(json, PushResult.Registered);
 		if (!result) {
 			GLog.e ("OnRegistered failed.");
