@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Each test has a new scene on Android, the platform's data from tests/jalsato.json, signed
-/// out, and reads what the run prints from Output.
+/// out, the same random layouts on every run, and reads what the run prints from Output.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
@@ -24,6 +24,7 @@ public abstract class EngineTest : IDisposable
 		Screen.width = 640;
 		Screen.height = 960;
 		Screen.dpi = 326;
+		UnityEngine.Random.seed = 1;
 		Console.SetOut(Output);
 	}
 

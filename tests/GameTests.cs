@@ -48,17 +48,21 @@ public class GameTests : EngineTest
 		EngineLoop.Run(4);
 	}
 
-	/// <summary>Two dice of one picture that a tap reaches, turning the shape until there are; null when none can be found.</summary>
+	/// <summary>
+	/// Two dice of one picture that a tap reaches, turning the shape until there are: eight turns of
+	/// about 47 degrees round once, then eight of about 40 degrees over the top and the bottom, so
+	/// every face comes into view; null when none can be found.
+	/// </summary>
 	static Vector2[] VisiblePair()
 	{
-		for (int turn = 0; turn < 12; ++turn)
+		for (int turn = 0; ; ++turn)
 		{
 			Vector2[] pair = GameScene.DiceInView().GroupBy(d => d.Key).Where(g => g.Count() > 1).Select(g => g.Take(2).Select(d => d.Value).ToArray()).FirstOrDefault();
 			if (pair != null) return pair;
-			if (turn % 3 == 2) GameScene.Drag(320, 300, 320, 500);
-			else GameScene.Drag(200, 480, 440, 480);
+			if (turn == 16) return null;
+			if (turn < 8) GameScene.Drag(200, 480, 440, 480);
+			else GameScene.Drag(320, 300, 320, 500);
 		}
-		return null;
 	}
 
 	static void TapPair(Vector2[] pair)
@@ -342,6 +346,8 @@ public class GameTests : EngineTest
 		Click(Action.GameMenu_Pause);
 		Click(Action.PauseMenu_Restart);
 		Assert.Equal("0 / 1", Gui.m_CountLabel.text);
+		EngineLoop.Run(4);
+		Assert.Equal(216, UnityEngine.Object.FindObjectsOfType(typeof(Dice)).Length);	// the pause's hide no longer hides them
 		Click(Action.GameMenu_Pause);
 		Click(Action.PauseMenu_ReturnToLevelMenu);
 		Assert.Contains("LevelMenu", Panels());

@@ -95,6 +95,7 @@ public class ReceiverTests : EngineTest
 		receiver.OnMessage("{\"text\":\"hi\"}");
 		receiver.OnError("\"oops\"");
 		Assert.Equal("reg-1", registered);
+		Assert.Equal("reg-1", receiver.registrationId);
 		Assert.Null(message);
 		Assert.Contains("OnMessage failed.", Output.ToString());
 		Assert.Contains("OnError failed.", Output.ToString());
