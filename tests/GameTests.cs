@@ -188,6 +188,7 @@ public class GameTests : EngineTest
 	public void EachLevelSpawnsItsShapeInBothModes(int level, int count)
 	{
 		Start(paid: true);
+		List<int> lastPlaced = new List<int>();
 		foreach (Action mode in new[] { Action.ModeMenu_Free, Action.ModeMenu_Pro })
 		{
 			Click(Action.MainMenu_Play);
@@ -202,11 +203,13 @@ public class GameTests : EngineTest
 			Assert.Equal(count, dice.Length);
 			Assert.Equal(count, dice.Select(d => d.transform.position.ToString()).Distinct().Count());
 			Assert.All(dice.GroupBy(d => d.diceIndex), g => Assert.Equal(0, g.Count() % 2));
+			lastPlaced.Add(dice[count - 1].diceIndex);
 			Click(Action.GameMenu_Pause);
 			EngineLoop.Run(1);
 			Click(Action.PauseMenu_ReturnToMainMenu);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Dice)));
 		}
+		Assert.Contains(lastPlaced, picture => picture != 0);
 	}
 
 	[Fact]
@@ -407,7 +410,7 @@ public class GameTests : EngineTest
 		Play(Action.LevelMenu_StartLevel_3);
 		Click(Action.GameMenu_Pause);
 		Click(Action.PauseMenu_Leaderboards);
-		Assert.Contains("[Dashboard] Top {\"leaderboard_id\":\"10001470\"}", Output.ToString());
+		Assert.Contains("[Dashboard] Ranking List {\"leaderboard_id\":\"10001470\"}", Output.ToString());
 		JalsatoServer.Reset();
 		Click(Action.PauseMenu_Leaderboards);
 		Assert.EndsWith("Jalsato: Login success", Output.ToString().Trim());

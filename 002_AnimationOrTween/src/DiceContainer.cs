@@ -112,8 +112,8 @@ public class DiceContainer : MonoBehaviour {
 		List<int> dicelist = new List<int>();
 		int pairs = m_DiceCount/2;
 		for (int x=0; x<pairs; x++) {
-			dicelist.Insert(Random.Range(0, dicelist.Count), (x)%64);
-			dicelist.Insert(Random.Range(0, dicelist.Count), (x)%64);
+			dicelist.Insert(Random.Range(0, dicelist.Count + 1), (x)%64);
+			dicelist.Insert(Random.Range(0, dicelist.Count + 1), (x)%64);
 		}
 		
 		return dicelist.ToArray();

@@ -179,7 +179,7 @@ public class JalsatoPlatform : MonoBehaviour
 		if( Jalsato.Authorizer.IsAuthorized() )
 		{
 			Hashtable p = new Hashtable();
-			p.Add( "KeyMode", "1" );
+			p.Add( "KeyMode", "2" );
 			p.Add( "leaderboard_id", GetLeaderboardId( levelindex ) );
 			Jalsato.Dashboard.Launch( p );
 		}
