@@ -83,6 +83,12 @@ public class ReceiverTests : EngineTest
 		Assert.Equal(2, opened);
 		Assert.Equal(1, closed);
 		Assert.Contains("OnOpened failed", Output.ToString());
+		id = receiver.AddDialogCallback(null, m => closed++);
+		receiver.OnOpened(Message(id, "\"a\""));
+		receiver.OnClosed(Message(id, "\"a\""));
+		receiver.OnClosed(Message(id, "\"a\""));
+		Assert.Equal(2, closed);
+		Assert.Contains("OnClosed failed", Output.ToString());
 	}
 
 	[Fact]

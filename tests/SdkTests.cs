@@ -280,6 +280,8 @@ public class SdkTests : EngineTest
 		Assert.True(reported);
 		social.ReportProgress("none", 100, ok => reported = ok);
 		Assert.False(reported);
+		social.ReportProgress("all", 50, ok => reported = ok);
+		Assert.True(reported);
 		IAchievement[] achievements = null;
 		social.LoadAchievements(a => achievements = a);
 		Assert.Equal(new[] { true, false }, achievements.Cast<Achievement>().Select(a => a.completed));

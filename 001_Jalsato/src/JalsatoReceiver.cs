@@ -370,7 +370,9 @@ public class JalsatoReceiver : MonoBehaviour
 			Action<string>[] actionArray = null;
 			if(_dialogReceiveTable.TryGetValue(guid, out actionArray)) {
 				// The entry survives Opened, so Opened may fire repeatedly; Closed ends it.
-				actionArray[(int)type](message);
+				if (actionArray[(int)type] != null) {
+					actionArray[(int)type](message);
+				}
 
 				if (type == DialogResult.Closed) {
 					_dialogReceiveTable.Remove(guid);

@@ -62,7 +62,8 @@ namespace net.jalsato.asdk.unity
 			Succeed(receiver, key, Data.achievements.Select(a => new { id = a.id, title = a.title }));
 		}
 
-		public void unlock(string receiver, string key, string achievementId)
+		/// <summary>At 100 percent or more the local user holds the achievement.</summary>
+		public void reportProgress(string receiver, string key, string achievementId, double percent)
 		{
 			if (!SignedIn(receiver, key)) return;
 			AchievementData achievement = Data.achievements.FirstOrDefault(a => a.id == achievementId);
@@ -71,7 +72,7 @@ namespace net.jalsato.asdk.unity
 				Fail(receiver, key, "Unknown achievement: " + achievementId);
 				return;
 			}
-			if (!achievement.unlockedBy.Contains(Data.localUser)) achievement.unlockedBy.Add(Data.localUser);
+			if (percent >= 100 && !achievement.unlockedBy.Contains(Data.localUser)) achievement.unlockedBy.Add(Data.localUser);
 			Succeed(receiver, key, achievementId);
 		}
 	}

@@ -11,6 +11,7 @@ public class Achievement : IAchievement
 {
 	private string _id;
 	private bool _completed;
+	private double _percentCompleted;
 
 	private Achievement() {}
 
@@ -56,7 +57,7 @@ public class Achievement : IAchievement
 	}
 
 	/// <summary>
-	/// Unlocks this achievement for the local user.
+	/// Reports percentCompleted for the local user; 100 or more unlocks this achievement.
 	/// </summary>
 	public void ReportProgress(Action<bool> callback)
 	{
@@ -68,7 +69,7 @@ public class Achievement : IAchievement
 					JalsatoReceiver receiver = JalsatoReceiver.Receiver;
 					string key = receiver.AddCallback(
 						delegate(string json) {
-							_completed = true;
+							_completed = _completed || _percentCompleted >= 100;
 							if (callback != null) {
 								callback(true);
 							}
@@ -78,7 +79,7 @@ public class Achievement : IAchievement
 								callback(false);
 							}
 						});
-					plugin.Call("unlock", receiver.name, key, _id);
+					plugin.Call("reportProgress", receiver.name, key, _id, _percentCompleted);
 				}
 			}
 		}
@@ -87,5 +88,7 @@ public class Achievement : IAchievement
 	public string id { get { return _id; } }
 
 	public bool completed { get { return _completed; } }
+
+	public double percentCompleted { get { return _percentCompleted; } set { _percentCompleted = value; } }
 }
 }

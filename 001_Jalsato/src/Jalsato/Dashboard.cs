@@ -57,6 +57,7 @@ public class Dashboard
 						{
 							mode = Convert.ToInt32(modeStr);
 						}
+						parameters = (Hashtable)parameters.Clone();
 						parameters.Remove(KeyMode);
 					}
 					if (parameters == null) {

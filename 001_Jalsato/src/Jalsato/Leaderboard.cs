@@ -497,6 +497,10 @@ namespace Jalsato
           Texture2D image = new Texture2D(4, 4);
           if (image.LoadImage(bytes))
           {
+            if (_image != null)
+            {
+              UnityEngine.Object.Destroy(_image);
+            }
             _image = image;
             if (onComplete != null)
             {
@@ -505,6 +509,7 @@ namespace Jalsato
           }
           else
           {
+            UnityEngine.Object.Destroy(image);
             GLog.e("Jalsato.Leaderboard#GetIcon failed.");
             if (onComplete != null)
             {
@@ -555,7 +560,7 @@ namespace Jalsato
               callback(false);
             }
         });
-        java.Call("loadMyScores", receiver.name, callback1, id, GetPeriodId(TimeScope.AllTime));
+        java.Call("loadMyScores", receiver.name, callback1, id, GetPeriodId(_timeScope));
       }
     }
 

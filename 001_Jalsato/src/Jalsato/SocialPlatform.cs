@@ -124,6 +124,7 @@ namespace Jalsato
 				{
 					if(achievement.id == achievementId)
 					{
+						achievement.percentCompleted = progress;
 						achievement.ReportProgress(callback);
 						return;
 					}
