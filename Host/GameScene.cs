@@ -152,6 +152,7 @@ public static class GameScene
 			Gesture.Dragging(new DragInfo { pos = new Vector2(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10) });
 			EngineLoop.Frame();
 		}
+		Gesture.DraggingEnd(new DragInfo { pos = new Vector2(x2, y2) });
 	}
 
 	public static void Pinch(float magnitude)

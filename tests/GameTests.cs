@@ -447,7 +447,7 @@ public class GameTests : EngineTest
 	public void OrbitCameraTurnsAndZoomsWithinItsLimits()
 	{
 		GameObject pivot = new GameObject("Orbit");
-		pivot.transform.localRotation = Quaternion.AngleAxis(30, Vector3.up);
+		pivot.transform.localRotation = Quaternion.AngleAxis(30, Vector3.up) * Quaternion.AngleAxis(-20, Vector3.right);
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = pivot.transform;
 		camera.transform.localPosition = new Vector3(0, 0, -20);
@@ -456,6 +456,7 @@ public class GameTests : EngineTest
 		EngineLoop.Begin();
 		EngineLoop.Frame();
 		Assert.Equal(30, orbit.cameraYaw, 3);
+		Assert.Equal(-20, orbit.cameraPitch, 3);
 		orbit.Rotate(new Vector2(60, -100000));
 		orbit.Zoom(-100000);
 		EngineLoop.Frame();

@@ -1,6 +1,7 @@
 /*
  * Shows an AdMob banner on Android from a scene object that survives scene loads. It creates the
- * banner once in Start and again whenever the app resumes.
+ * banner once in Start and again whenever the app resumes. A copy from a later load of the scene
+ * destroys itself.
  */
 using UnityEngine;
 
@@ -21,6 +22,10 @@ public class AndroidAdMob : MonoBehaviour
 
     private void Start()
     {
+        if (instance != this) {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(gameObject);
 
 

@@ -81,7 +81,7 @@ public class Game : MonoBehaviour
 	{
 		Gesture.onDraggingStartE += OnDraggingStart;
 		Gesture.onDraggingE += OnDragging;
-		Gesture.onDraggingStartE += OnDraggingEnd;
+		Gesture.onDraggingEndE += OnDraggingEnd;
 		Gesture.onPinchE += OnPinch;
 		Gesture.onMultiTapE += OnMultiTap;
 	}
@@ -90,7 +90,7 @@ public class Game : MonoBehaviour
 	{
 		Gesture.onDraggingStartE -= OnDraggingStart;
 		Gesture.onDraggingE -= OnDragging;
-		Gesture.onDraggingStartE -= OnDraggingEnd;
+		Gesture.onDraggingEndE -= OnDraggingEnd;
 		Gesture.onPinchE -= OnPinch;
 		Gesture.onMultiTapE -= OnMultiTap;
 	}

@@ -55,9 +55,8 @@ public class GameSettings : MonoBehaviour
 			XmlSerializer serializer = new XmlSerializer(typeof(XmlSettings));
 			// FileMode.Create overwrites any earlier file, so each save holds only the latest
 			// values.
-			FileStream fileStream = new FileStream(Application.persistentDataPath+"/Settings.xml", FileMode.Create);
-			serializer.Serialize( fileStream, m_XmlSettings );
-			fileStream.Close();
+			using (FileStream fileStream = new FileStream(Application.persistentDataPath+"/Settings.xml", FileMode.Create))
+				serializer.Serialize( fileStream, m_XmlSettings );
 		}
 		catch(System.Exception exc)
 		{
@@ -78,9 +77,8 @@ public class GameSettings : MonoBehaviour
 		try
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(XmlSettings));
-			FileStream   fileStream = new FileStream(Application.persistentDataPath+"/Settings.xml", FileMode.Open);
-			m_XmlSettings = (XmlSettings)serializer.Deserialize(fileStream);
-			fileStream.Close();
+			using (FileStream   fileStream = new FileStream(Application.persistentDataPath+"/Settings.xml", FileMode.Open))
+				m_XmlSettings = (XmlSettings)serializer.Deserialize(fileStream);
 		}
 		catch(System.Exception exc)
 		{

@@ -33,6 +33,7 @@ public class OrbitCamera : MonoBehaviour
 		// init camera rotation
 		m_CameraYaw = transform.localRotation.eulerAngles.y;
 		m_CameraPitch = transform.localRotation.eulerAngles.x;
+		if (m_CameraPitch > 180) m_CameraPitch -= 360;
 	}
 	
 	void Update()

@@ -29,10 +29,12 @@ public static class Gesture
 	public static event MultiTapHandler onMultiTapE;
 	public static event DraggingHandler onDraggingStartE;
 	public static event DraggingHandler onDraggingE;
+	public static event DraggingHandler onDraggingEndE;
 	public static event PinchHandler onPinchE;
 
 	public static void MultiTap(Tap tap) { if (onMultiTapE != null) onMultiTapE(tap); }
 	public static void DraggingStart(DragInfo dragInfo) { if (onDraggingStartE != null) onDraggingStartE(dragInfo); }
 	public static void Dragging(DragInfo dragInfo) { if (onDraggingE != null) onDraggingE(dragInfo); }
+	public static void DraggingEnd(DragInfo dragInfo) { if (onDraggingEndE != null) onDraggingEndE(dragInfo); }
 	public static void Pinch(PinchInfo pinchInfo) { if (onPinchE != null) onPinchE(pinchInfo); }
 }
