@@ -289,13 +289,13 @@ public class JalsatoReceiver : MonoBehaviour
 
 
 	public void SetPushCallback(
-		Action<string> onRegsitered,
+		Action<string> onRegistered,
 		Action<string> onMessage,
 		Action<string> onError)
 	{
 		// Replaces all three at once, so any action passed as null clears that slot.
 		_pushCallbacks = new Action<string>[(int)PushResult.Max];
-		_pushCallbacks[(int)PushResult.Registered] = onRegsitered;
+		_pushCallbacks[(int)PushResult.Registered] = onRegistered;
 		_pushCallbacks[(int)PushResult.Message] = onMessage;
 		_pushCallbacks[(int)PushResult.Error] = onError;
 	}

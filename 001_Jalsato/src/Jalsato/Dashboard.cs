@@ -49,7 +49,7 @@ public class Dashboard
 		if (Application.platform == RuntimePlatform.Android) {
 			using (AndroidJavaClass pluginClass = new AndroidJavaClass("net.jalsato.asdk.unity.DashboardPlugin")) {
 				using (AndroidJavaObject plugin = pluginClass.CallStatic<AndroidJavaObject>("getInstance")) {
-					int mode = 1; // Settings Mode.
+					int mode = 1; // Dashboard Top.
 					if (parameters != null && parameters.ContainsKey(KeyMode))
 					{
 						string modeStr = parameters[KeyMode] as string;

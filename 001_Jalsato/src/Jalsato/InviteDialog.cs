@@ -49,14 +49,12 @@ public class InviteDialog : Dialog
 					string key = receiver.AddDialogCallback(
 						delegate(string json) {
 							if (onOpened != null) {
-								string key1 = MiniJSON.JsonDecode(json) as string;
-								onOpened(key1);
+								onOpened(MiniJSON.JsonDecode(json) as string);
 							}
 						},
 						delegate(string json) {
 							if (onClosed != null) {
-								string key2 = MiniJSON.JsonDecode(json) as string;
-								onClosed(key2);
+								onClosed(MiniJSON.JsonDecode(json) as string);
 							}
 						}
 					);

@@ -535,7 +535,7 @@ namespace Jalsato
         using (AndroidJavaObject java = cls.CallStatic<AndroidJavaObject>("getInstance"))
       {
         JalsatoReceiver receiver = JalsatoReceiver.Receiver;
-        string callback1 = receiver.AddCallback(
+        string key = receiver.AddCallback(
           (json) =>
           {
             Score[] scores = Score.DeserializeList(json);
@@ -560,7 +560,7 @@ namespace Jalsato
               callback(false);
             }
         });
-        java.Call("loadMyScores", receiver.name, callback1, id, GetPeriodId(_timeScope));
+        java.Call("loadMyScores", receiver.name, key, id, GetPeriodId(_timeScope));
       }
     }
 

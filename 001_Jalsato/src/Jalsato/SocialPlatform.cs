@@ -97,9 +97,9 @@ namespace Jalsato
 		{
 			// A direct cast: a null user stays null and reports false, while an ILocalUser of
 			// another type throws InvalidCastException before any callback runs.
-			User afUser = (User)user;
-			if(afUser != null) {
-				afUser.LoadFriends(callback);
+			User jalsatoUser = (User)user;
+			if(jalsatoUser != null) {
+				jalsatoUser.LoadFriends(callback);
 			}
 			else if(callback != null) {
 				callback(false);
@@ -163,8 +163,7 @@ namespace Jalsato
 			// Always asks for global scope over all time, from the first rank, 1, for up to
 			// UInt16.MaxValue (65535) scores. The scores are handed to the callback exactly as delivered.
 			Leaderboard.LoadScores(leaderboardId, UserScope.Global, TimeScope.AllTime, 1, UInt16.MaxValue, 
-			delegate(IScore[] gscores) {
-				IScore[] scores = gscores;
+			delegate(IScore[] scores) {
 				if (callback != null) {
 					callback(scores);
 				} else {
@@ -219,9 +218,8 @@ namespace Jalsato
 			// The loaded array is passed on unchanged, or a warning is logged when no callback was
 			// given.
 			Achievement.LoadAchievements(achievements => {
-				IAchievement[] gachievements = achievements;
 				if (callback != null) {
-					callback(gachievements);
+					callback(achievements);
 				} else {
 					Debug.LogWarning ("Callback method is null.");
 				}
@@ -236,9 +234,8 @@ namespace Jalsato
 		{
 			// Same relay pattern as LoadAchievements, applied to achievement descriptions.
 			AchievementDescription.LoadAchievementDescriptions(descriptions => {
-				IAchievementDescription[] gDescriptions = descriptions;
 				if (callback != null) {
-					callback(gDescriptions);
+					callback(descriptions);
 				} else {
 					Debug.LogWarning ("Callback method is null.");
 				}
@@ -251,9 +248,10 @@ namespace Jalsato
 		public void ShowAchievementsUI()
 		{
 			// Both dashboard methods build a one-entry Hashtable that differs only in its KeyMode
-			// string, "4" here and "2" in ShowLeaderboardUI, and pass it to Dashboard.Launch.
+			// string, achievement list here and ranking list in ShowLeaderboardUI, and pass it to
+			// Dashboard.Launch.
 			Hashtable param = new Hashtable ();
-			param.Add ("KeyMode", "4");
+			param.Add (Dashboard.KeyMode, Dashboard.ModeAchievementList);
 			Dashboard.Launch (param);
 		}
 		
@@ -263,7 +261,7 @@ namespace Jalsato
 		public void ShowLeaderboardUI()
 		{
 			Hashtable param = new Hashtable ();
-			param.Add ("KeyMode", "2");
+			param.Add (Dashboard.KeyMode, Dashboard.ModeRankingList);
 			Dashboard.Launch (param);
 		}
 		
