@@ -260,7 +260,7 @@ public class Game : MonoBehaviour
 		{
 			// Add bonus point
 			// if less than BonusTimeout then add bonus point : range 0 - 1000
-			BonusScore = (int)((float)ScorePerDice * (1.0f - (m_BonusTimer / BonusTimeOut)));
+			BonusScore = (int)(ScorePerDice * (1.0f - (m_BonusTimer / BonusTimeOut)));
 			
 			// Add combo point
 			if (m_Combo > 0)

@@ -158,7 +158,7 @@ public class JalsatoPlatform : MonoBehaviour
 		if( Jalsato.Authorizer.IsAuthorized() )
 		{
 			Hashtable p = new Hashtable();
-			p.Add( "KeyMode",  "2" );
+			p.Add( Jalsato.Dashboard.KeyMode, Jalsato.Dashboard.ModeRankingList );
 
 			Jalsato.Dashboard.Launch( p );
 		}
@@ -179,8 +179,8 @@ public class JalsatoPlatform : MonoBehaviour
 		if( Jalsato.Authorizer.IsAuthorized() )
 		{
 			Hashtable p = new Hashtable();
-			p.Add( "KeyMode", "2" );
-			p.Add( "leaderboard_id", GetLeaderboardId( levelindex ) );
+			p.Add( Jalsato.Dashboard.KeyMode, Jalsato.Dashboard.ModeRankingList );
+			p.Add( Jalsato.Dashboard.KeyLeaderboardId, GetLeaderboardId( levelindex ) );
 			Jalsato.Dashboard.Launch( p );
 		}
 		else
